@@ -1,0 +1,64 @@
+using System.Text;
+using UnityEngine; 
+
+public static class Utils
+{
+	public static void hideAllChilds(Transform _transform){
+		_transform.gameObject.SetActive (false);
+		foreach (Transform child in _transform) {
+			hideAllChilds (child);
+		}
+	}
+
+	public static void showAllChilds(Transform _transform){
+		_transform.gameObject.SetActive (true);
+		foreach (Transform child in _transform) {
+			showAllChilds (child);
+		}
+	}
+
+	public static void hide(Transform _transform){
+		_transform.gameObject.SetActive (false);
+	}
+
+	public static void show(Transform _transform){
+		_transform.gameObject.SetActive (true);
+	}
+
+	public static string MD5(string password) {
+		byte[] sourceBytes = System.Text.Encoding.Default.GetBytes(password);
+		try
+		{
+			var md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
+
+			var hash = md5.ComputeHash(sourceBytes);
+
+			string passwordHash  = string.Empty;
+
+			foreach (byte b in hash) {
+				if(b < 16){
+					passwordHash += "0" + b.ToString("x");
+				}else{
+					passwordHash += b.ToString ("x");
+				}
+			}
+			return passwordHash;
+		}
+		catch
+		{
+			return "wrong";
+		}
+	}
+
+	public static Vector2 GetUnitOncircle(float angleDegrees, float radius)
+	{
+		float x = 0;
+		float y = 0;
+		float angleRadians = 0;
+		angleRadians = angleDegrees * Mathf.PI / 180;
+		x = radius * Mathf.Cos(angleRadians);
+		y = radius * Mathf.Sin(angleRadians);
+		Vector2 pos = new Vector2(x, y);
+		return pos;
+	}
+}
