@@ -276,6 +276,7 @@ public class Menu : MonoBehaviour
 			// opens at the top.
 			scrollPosition = 0;
 			scrollPositionOnline = 0;
+			page_nr = 0;
 			GameSettings.i.getOnlineLeaderBoard(0);
 		}
 

@@ -1,5 +1,8 @@
+using System;
+using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 // The engine stand-in is static: one test at a time.
@@ -14,6 +17,29 @@ public class GameTests
 		foreach (string c in commands)
 			output.Append(Example.command(c));
 		return output.ToString();
+	}
+
+	/// <summary>What the commands write to the log.</summary>
+	static string logged(params string[] commands)
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		go(commands);
+		Console.SetOut(console);
+		return log.ToString();
+	}
+
+	/// <summary>A score on the leaderboard server, sent as a player elsewhere would.</summary>
+	static void seed(int level, int count)
+	{
+		for (int n = 1; n <= count; n++)
+			Assert.Null(new WWW(GameSettings.i.server + "add?level=" + level + "&name=p" + n + "&score=" + n).error);
+	}
+
+	static Menu menu()
+	{
+		return GameObject.Find("Menu").GetComponent<Menu>();
 	}
 
 	static int score(string shown)
@@ -31,5 +57,154 @@ public class GameTests
 		Assert.StartsWith("scene 1", race);
 		Assert.Contains("player RACE", race);
 		Assert.True(score(race) > 0 && score(go("wait 1", "show")) > score(race));
+	}
+
+	[Fact]
+	public void menu2PlayShowsTheTrackChoiceAndInstructionsThenLoadsTheTrack()
+	{
+		Example.start(false);
+		Assert.Contains("transSelectTrack", go("tap onClickMainPlay", "show"));
+		Assert.Contains("transInstructionsNOGyro", go("tap onClickSelectTrack2", "show"));
+		Assert.Contains("transLoading", go("tap onClickLoadLevel", "show"));
+		Assert.Equal(1, PlayerPrefs.GetInt("timesPlayed"));
+		Assert.StartsWith("scene 2", go("wait 0.1", "show"));
+
+		Example.start(false);
+		go("tap onClickMainOptions", "tap UIGyroscope", "back", "tap onClickMainPlay");
+		Assert.Contains("transInstructionsGyro", go("tap onClickSelectTrack1", "show"));
+		go("back", "back", "tap onClickMainOptions", "tap UIInstructions", "back", "tap onClickMainPlay", "tap onClickSelectTrack1");
+		Assert.StartsWith("scene 1", go("wait 0.1", "show"));
+	}
+
+	[Fact]
+	public void menu2LeaderboardsShowTheLocalListAndTheServersPagesPerTrack()
+	{
+		Example.start(false);
+		seed(1, 12);
+		seed(2, 1);
+		GameSettings.i.addScoreLocal(50);
+		string shown = go("tap onClickMainLeaderboards", "show");
+		Assert.Contains("textLeaderboardCurrentLevel: (1)", shown);
+		Assert.Contains("transLeaderboardsLOCAL\n    textLeaderboardLOCAL: 1. 50", shown);
+		Assert.Contains("textLeaderboardONLINE: retrieving...", go("tap onClickLeaderboardONLINE", "wait 0.1", "show"));
+		Assert.Contains("textLeaderboardONLINE: 1. p12 12 | 2. p11 11", go("wait 1", "show"));
+		Assert.Contains(": 11. p2 2 | 12. p1 1", go("tap onClickLeaderboardNext", "wait 0.5", "show"));
+		Assert.Contains(": 1. p12 12", go("tap onClickLeaderboardPrev", "tap onClickLeaderboardPrev", "wait 0.5", "show"));
+		Assert.Contains(": 1. p12 12", go("tap onClickLeaderboardNext", "tap onClickLeaderboardPage1", "wait 0.5", "show"));
+		shown = go("tap onClickLeaderboardTrack2", "wait 0.5", "show");
+		Assert.Contains("(2)", shown);
+		Assert.Contains("textLeaderboardONLINE: 1. p1 1 | \n", shown);
+		Assert.Contains("transLeaderboardsLOCAL\n    textLeaderboardLOCAL: \n", go("tap onClickLeaderboardLOCAL", "show"));
+		Assert.Contains("textLeaderboardLOCAL: 1. 50", go("tap onClickLeaderboardTrack1", "show"));
+	}
+
+	[Fact]
+	public void menu2OptionsFlipAndSaveTheSettingsAndALaterMenuShowsThem()
+	{
+		Example.start(false);
+		go("tap onClickMainOptions", "tap UISound", "tap UIInstructions", "tap UIGyroscope");
+		Assert.Equal(0f, AudioListener.volume);
+		Assert.Equal(new[] { 0, 0, 1 }, new[] { PlayerPrefs.GetInt("sound"), PlayerPrefs.GetInt("showInstructions"), PlayerPrefs.GetInt("accelometer") });
+		go("back", "tap onClickMainPlay", "tap onClickSelectTrack1", "wait 1", "back", "tap onClickPauseExit", "wait 0.1", "tap onClickMainOptions");
+		Assert.Contains("UISound: off\n  UIInstructions: off\n  UIGyroscope: on", go("show"));
+	}
+
+	[Fact]
+	public void menu2StoreAnswersUnpaidAndAWrongPromoCodeUnlocksNothing()
+	{
+		Example.start(false);
+		Assert.Contains("transMain\n  transContactingStore", go("show"));
+		Assert.Contains("transMain\n  transRemoveAds", go("wait 0.5", "show"));
+		Assert.Contains("unpaid", logged("tap onClickRemoveAds"));
+		Assert.Contains("transRemoveAds", go("wait 1", "show"));
+		Assert.Contains("more apps", logged("tap onClickShowMoreApps"));
+		go("tap onClickMainOptions", "type abc", "tap onClickPromoOK", "wait 0.5");
+		Assert.DoesNotContain("transPromoSucces", go("show"));
+		Assert.False(GameSettings.i.getPromoUnlocked());
+
+		go("back");
+		IAB.i.answerPaid();
+		Assert.EndsWith("transMain\n", go("tap onClickRemoveAds", "wait 1", "show"));
+	}
+
+	[Fact]
+	public void menu2BackGoesToMainOrTheTrackChoiceAndQuitsOnMain()
+	{
+		Example.start(false);
+		foreach (string screen in new[] { "onClickMainPlay", "onClickMainLeaderboards", "onClickMainOptions" })
+			Assert.Contains("transMain", go("tap " + screen, "back", "show"));
+		Assert.Contains("transSelectTrack", go("tap onClickMainPlay", "tap onClickSelectTrack1", "back", "show"));
+		Assert.False(Host.quit);
+		go("back", "back");
+		Assert.True(Host.quit);
+	}
+
+	[Fact]
+	public void menuMainButtonsOpenSurvivalLeaderboardsAndOptions()
+	{
+		Example.start(true);
+		Assert.Contains("button 0,144 1280x144\nbutton 0,288 1280x144\nbutton 0,432 1280x144", go("show"));
+		go("click 640 200");
+		Assert.Equal(Menu.State.SURVIVAL, menu().state);
+		go("back", "click 640 300");
+		Assert.Equal(Menu.State.LEADERBOARDS_MAIN, menu().state);
+		go("back", "click 640 500");
+		Assert.Equal(Menu.State.OPTIONS, menu().state);
+	}
+
+	[Fact]
+	public void menuOptionsFlipAndSaveTheSettingsAndTheirImagesFollow()
+	{
+		Example.start(true);
+		string shown = go("click 640 500", "click 640 150", "click 640 300", "click 640 450", "show");
+		Assert.Contains("\" SOUND?\" optionsOffTex", shown);
+		Assert.Contains("\" SHOW INSTRUCTIONS?\" optionsOffTex", shown);
+		Assert.Contains("\" USE GYROSCOPE?\" optionsOnTex", shown);
+		Assert.Equal(new[] { 0, 0, 1 }, new[] { PlayerPrefs.GetInt("sound"), PlayerPrefs.GetInt("showInstructions"), PlayerPrefs.GetInt("accelometer") });
+		Assert.Contains("\" SOUND?\" optionsOnTex", go("click 640 150", "show"));
+	}
+
+	[Fact]
+	public void menuLeaderboardsScrollWithinBoundsAndPageFromTheFirstPage()
+	{
+		Example.start(true);
+		seed(1, 25);
+		GameSettings.i.addScoreLocal(7);
+		Assert.Contains("\"1. 7 | \"", go("click 640 300", "show"));
+		Assert.Contains("\"1. p25 25 |", go("click 900 150", "wait 0.1", "show"));
+		go("hold 1000 520 10");
+		Assert.Equal(-1.08 * 720, menu().scrollPosition, 1);
+		go("hold 1000 250 10");
+		Assert.Equal(0f, menu().scrollPosition);
+		Assert.Contains("\"21. p5 5 |", go("click 1100 650", "click 1100 650", "wait 0.1", "show"));
+		Assert.Contains("\"11. p15 15 |", go("click 800 650", "wait 0.1", "show"));
+		Assert.Contains("\"11. p15 15 |", go("click 400 650", "click 1100 650", "wait 0.1", "show"));
+	}
+
+	[Fact]
+	public void menuSurvivalShowsTheInstructionsThenLoadsTheTrack()
+	{
+		Example.start(true);
+		go("click 640 200", "click 10 10");
+		Assert.Contains("label 0,288 1280x144", go("show"));
+		Assert.Equal(1, PlayerPrefs.GetInt("timesPlayed"));
+		Assert.StartsWith("scene 1", go("wait 0.1", "show"));
+
+		Example.start(true);
+		Assert.StartsWith("scene 1", go("click 640 500", "click 640 300", "back", "click 640 200", "wait 0.1", "show"));
+	}
+
+	[Fact]
+	public void menuBackGoesToTheMainMenuAndQuitsThere()
+	{
+		Example.start(true);
+		foreach (float y in new[] { 200f, 300f, 500f })
+		{
+			go("click 640 " + y, "back");
+			Assert.Equal(Menu.State.MAIN, menu().state);
+		}
+		Assert.False(Host.quit);
+		go("back");
+		Assert.True(Host.quit);
 	}
 }
