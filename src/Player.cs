@@ -292,7 +292,7 @@ public class Player : MonoBehaviour {
 
             points += 10;
 
-            // Every 12th star removes 40 points and starts the combo display.
+            // Every 12th star adds 40 points and starts the combo display.
             if (currentStarsCollected % 12 == 0 && currentStarsCollected > 0) {
                 starsCollectedString = 0;
                 points += 40;

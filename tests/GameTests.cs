@@ -42,6 +42,13 @@ public class GameTests
 		return GameObject.Find("Menu").GetComponent<Menu>();
 	}
 
+	/// <summary>Starts the game, picks the track through the menu and taps to start; the race begins at GO, 4 s later.</summary>
+	static void countdown(int track)
+	{
+		Example.start(false);
+		go("tap onClickMainPlay", "tap onClickSelectTrack" + track, "tap onClickLoadLevel", "wait 1", "tap onClickTap2Start");
+	}
+
 	static int score(string shown)
 	{
 		return int.Parse(Regex.Match(shown, @"score (\d+)").Groups[1].Value);
@@ -206,5 +213,143 @@ public class GameTests
 		Assert.False(Host.quit);
 		go("back");
 		Assert.True(Host.quit);
+	}
+
+	[Fact]
+	public void trackLoadsItsSubTracksAndSpawnsEnemiesAndPowerUpsInTiers()
+	{
+		foreach (int track in new[] { 1, 2 })
+		{
+			Example.start(false);
+			go("tap onClickMainPlay", "tap onClickSelectTrack" + track, "tap onClickLoadLevel", "wait 0.02", "wait 0.02");
+			Assert.False(Track.i._ready);
+			go("wait 0.1");
+			Assert.True(Track.i._ready);
+			for (int h = 0; h < 3; h++)
+				Assert.InRange(Track.i.getTrackLength(h), 250f, 400f);
+			Assert.Equal(track == 1 ? 145f : 200f, Track.i.getStartPosition(0).x, 2);
+			Assert.Equal(track == 1 ? -125.57f : -95.26f, Track.i.getStartPosition(2).z, 2);
+			Assert.Equal(3 * 6, Track.i.spawnedPowerups.Count);
+			Assert.Equal(new[] { 24, 24, 24 }, new[] { Track.i.easyEnemies.Count, Track.i.midEnemies.Count, Track.i.hardEnemies.Count });
+			Assert.All(Track.i.easyEnemies, e => Assert.True(e.gameObject.activeSelf));
+			Assert.All(Track.i.midEnemies, e => Assert.False(e.gameObject.activeSelf));
+		}
+		go("tap onClickTap2Start", "wait 30");
+		Assert.Equal(1, Track.i.fullCircles);
+		Assert.All(Track.i.midEnemies, e => Assert.True(e.gameObject.activeSelf));
+		Assert.All(Track.i.hardEnemies, e => Assert.False(e.gameObject.activeSelf));
+		for (int h = 0; h < 3; h++)
+			Assert.True(Track.i.trackModel.GetChild(h).gameObject.activeSelf && Track.i.starModel.GetChild(h).gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void tapToStartCountsDownThenRaces()
+	{
+		Example.start(false);
+		go("tap onClickMainPlay", "tap onClickSelectTrack1", "tap onClickLoadLevel", "wait 0.02", "wait 0.02");
+		Assert.Contains("player TAPTOSTART", go("tap onClickTap2Start", "show"));
+		go("wait 0.1", "tap onClickTap2Start");
+		Assert.Contains("player COUNTDOWN", go("show"));
+		Assert.Contains("transCountdown\n  3\nplayer COUNTDOWN", go("wait 1.5", "show"));
+		Assert.Contains("transCountdown\n  2\nplayer COUNTDOWN", go("wait 1", "show"));
+		Assert.Contains("transCountdown\n  1\nplayer COUNTDOWN", go("wait 1", "show"));
+		string race = go("wait 1", "show");
+		Assert.Contains("transCountdown\n  GO\ntransPoints\n  textPoints: " + score(race), race);
+		Assert.Equal(Player.i.defaultSpeed, Player.i.speed);
+		Assert.True(score(go("wait 1", "show")) > score(race));
+	}
+
+	[Fact]
+	public void theShipGoesOnFromTheNextSubTrackAndBanksTheLength()
+	{
+		countdown(2);
+		Assert.Contains("sub-level 1", go("wait 4", "wait 10", "show"));
+		Assert.Equal(Track.i.getTrackLength(0), Player.i.points);
+		go("wait 20");
+		Assert.Equal(0, Track.i.currentSubLevel);
+		Assert.Equal(Track.i.getTrackLength(0) + Track.i.getTrackLength(1) + Track.i.getTrackLength(2), Player.i.points, 1);
+	}
+
+	[Fact]
+	public void aHeldPressSteersByHalfOrTiltSteersWithTheGyroscope()
+	{
+		countdown(1);
+		go("wait 4.1", "hold 100 360 1");
+		Assert.True(Player.i.rotation > 0);
+		go("hold 1200 360 2");
+		Assert.True(Player.i.rotation < 0);
+
+		Example.start(false);
+		go("tap onClickMainOptions", "tap UIGyroscope", "back", "tap onClickMainPlay", "tap onClickSelectTrack1", "tap onClickLoadLevel", "wait 1", "tap onClickTap2Start", "wait 4.1", "hold 100 360 1");
+		Assert.Equal(0f, Player.i.rotation);
+		go("tilt 0.5", "wait 1");
+		Assert.True(Player.i.rotation < 0);
+	}
+
+	[Fact]
+	public void pickupsScoreShieldSlowAndFireRockets()
+	{
+		countdown(1);
+		string shown = go("wait 4.1", "hit 13", "wait 0.1", "show");
+		Assert.Equal(10f, Player.i.points);
+		Assert.Contains("pointsTextPopup(Clone): 1\n", shown);
+		for (int n = 2; n <= 12; n++)
+			shown = go("hit 13", "wait 0.1", "show");
+		Assert.Equal(12 * 10 + 40f, Player.i.points);
+		Assert.Contains("transCombo", shown);
+
+		go("hit 15", "wait 3", "hit 10");
+		Assert.Equal(Player.State.RACE, Player.i.currentState);
+		go("wait 0.6");
+		Assert.False(Player.i._isShielded);
+
+		go("hit 16");
+		Assert.Equal(7.2f, Player.i.speed);
+		go("wait 3.1");
+		Assert.Equal(Player.i.defaultSpeed, Player.i.speed);
+
+		go("hit 14");
+		Assert.Single(GameObject.FindGameObjectsWithTag("spells"));
+		go("wait 0.85");
+		Assert.Equal(2, GameObject.FindGameObjectsWithTag("spells").Length);
+		go("wait 0.8");
+		Assert.Equal(3, GameObject.FindGameObjectsWithTag("spells").Length);
+
+		go("hit 9");
+		Assert.Equal(1, Player.i.timesHitTtrack);
+		Assert.Equal(Player.State.RACE, Player.i.currentState);
+	}
+
+	[Fact]
+	public void passingTheLevelsBestShowsTheHighscorePopupOnce()
+	{
+		Example.start(false);
+		GameSettings.i.addScoreLocal(100);
+		go("tap onClickMainPlay", "tap onClickSelectTrack1", "tap onClickLoadLevel", "wait 1", "tap onClickTap2Start");
+		Assert.DoesNotContain("transHighscore", go("wait 6", "show"));
+		Assert.Contains("transHighscore", go("wait 0.6", "show"));
+		Assert.DoesNotContain("transHighscore", go("wait 1", "show"));
+		Assert.DoesNotContain("transHighscore", go("wait 5", "show"));
+	}
+
+	[Fact]
+	public void backPausesTheCountdownAndTheRaceAndExitLoadsTheMenu()
+	{
+		countdown(1);
+		Assert.Contains("transPause\nplayer PAUSE", go("wait 1.5", "back", "wait 2", "show"));
+		Assert.Contains("transCountdown\n  2\n", go("tap onClickPauseCancel", "wait 1", "show"));
+		int before = score(go("wait 3", "back", "show"));
+		Assert.Equal(0f, Time.timeScale);
+		Assert.False(AudioManager.i.music.isPlaying);
+		Assert.Equal(before, score(go("wait 2", "show")));
+		go("back");
+		Assert.Equal(Player.State.RACE, Player.i.currentState);
+		Assert.True(AudioManager.i.music.isPlaying && score(go("wait 1", "show")) > before);
+
+		GameSettings.i.sound = false;
+		GameSettings.i.setSoundOptions();
+		Assert.StartsWith("scene 0\ntransMain", go("back", "tap onClickPauseExit", "wait 0.1", "show"));
+		Assert.Single(Host.objects.FindAll(g => g.name == "__GAMESETTINGS(Clone)"));
+		Assert.False(GameSettings.i.sound);
 	}
 }
