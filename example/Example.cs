@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 public static class Example
 {
 	static bool gui;
-	static LeaderboardServer server;
+	internal static LeaderboardServer server;
 	static GameObject settings, enemy, rocket, popup;
 	static IAB iab;
 	static CBUIManager ads;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -351,5 +352,118 @@ public class GameTests
 		Assert.StartsWith("scene 0\ntransMain", go("back", "tap onClickPauseExit", "wait 0.1", "show"));
 		Assert.Single(Host.objects.FindAll(g => g.name == "__GAMESETTINGS(Clone)"));
 		Assert.False(GameSettings.i.sound);
+	}
+
+	[Fact]
+	public void anEnemyEndsTheRaceOnceWithTheScoreSavedReportedAndAnAdAsked()
+	{
+		Example.start(false);
+		seed(1, 1);
+		GameSettings.i.addScoreLocal(1000);
+		go("tap onClickMainPlay", "tap onClickSelectTrack1", "tap onClickLoadLevel", "wait 1", "tap onClickTap2Start", "wait 6");
+		Assert.Single(Regex.Matches(logged("hit 10", "hit 10", "wait 0.5"), "ad requested"));
+		Assert.Equal(1, Example.server.played[1]);
+		string shown = go("show");
+		int s = score(shown);
+		Assert.Contains("transDead\n  textPointsMenu: SCORE: " + s + "\ntransDeadLocal\n  textLeaderboardLOCAL: 1. 1000 | 2. " + s + " | \n", shown);
+		Assert.Equal("1. p1 1\n", Player.i.textLeaderboardONLINE.shown);
+
+		Example.start(false);
+		go("wait 0.5");
+		IAB.i.answerPaid();
+		go("tap onClickRemoveAds", "tap onClickMainPlay", "tap onClickSelectTrack2", "tap onClickLoadLevel", "wait 1", "tap onClickTap2Start", "wait 6");
+		Assert.DoesNotContain("ad requested", logged("hit 10"));
+		shown = go("show");
+		Assert.Contains("transDeadSubmit\n  textPointsMenu2: NEW HIGHSCORE: " + score(shown), shown);
+		Assert.DoesNotContain("transDeadLocal", shown);
+	}
+
+	[Fact]
+	public void aNewBestIsSentUnderANameOfThreeLettersOrMoreOrSkipped()
+	{
+		Example.start(false);
+		seed(1, 2);
+		seed(2, 20);
+		go("tap onClickMainPlay", "tap onClickSelectTrack1", "tap onClickLoadLevel", "wait 1", "tap onClickTap2Start", "wait 6", "hit 10");
+		int s = (int)Player.i.totalPoints;
+		Assert.Contains("transDeadStatusMsg\n  textStatusMSG: You need to enter a name..\n", go("tap onClickDeadSubmitOK", "show"));
+		Assert.True(GameSettings.i.isMSGstate(GameSettings.MessageState.ERROR));
+		Assert.Contains("transDeadSubmit", go("tap onClickDeadStatusMSG", "show"));
+		Assert.Contains("textStatusMSG: You need a longer name", go("type ab", "tap onClickDeadSubmitOK", "show"));
+		Assert.True(GameSettings.i.isMSGstate(GameSettings.MessageState.ERROR));
+		go("tap onClickDeadStatusMSG", "type abc", "tap onClickDeadSubmitOK");
+		Assert.True(GameSettings.i.isMSGstate(GameSettings.MessageState.RETRIEVING));
+		go("wait 0.5");
+		Assert.True(GameSettings.i.isMSGstate(GameSettings.MessageState.SUCCES));
+		Assert.Contains("transDeadOnline\n  textLeaderboardONLINE: 1. abc " + s + " | 2. p2 2 | 3. p1 1 | \n", go("tap onClickDeadStatusMSG", "wait 0.5", "show"));
+
+		countdown(2);
+		go("wait 6", "hit 10");
+		Assert.Contains("transDead\n  textPointsMenu: SCORE: " + (int)Player.i.totalPoints + "\ntransDeadLocal", go("tap onClickDeadSubmitSKIP", "wait 0.5", "show"));
+		Assert.Equal(string.Empty, Player.i.textLeaderboardONLINE.shown);
+	}
+
+	[Fact]
+	public void theDeadScreenSwitchesBoardsTriesAgainOrExits()
+	{
+		countdown(1);
+		go("wait 6", "hit 10", "tap onClickDeadSubmitSKIP");
+		int best = (int)Player.i.totalPoints;
+		string shown = go("tap onClickDeadLeaderboardOnline", "show");
+		Assert.Contains("transDeadOnline", shown);
+		Assert.DoesNotContain("transDeadLocal", shown);
+		Assert.Contains("transDeadLocal", go("tap onClickDeadLeaderboardLocal", "show"));
+		shown = go("tap onClickDeadTryAgain", "show");
+		Assert.Contains("player COUNTDOWN score 0", shown);
+		Assert.DoesNotContain("transDead", shown);
+		Assert.Equal(new[] { best }, Player.i.highScores);
+		Assert.StartsWith("scene 0\ntransMain", go("wait 6", "hit 10", "tap onClickDeadExit", "wait 0.1", "show"));
+	}
+
+	[Fact]
+	public void withTheServerDownTheOnlineTextsShowTheError()
+	{
+		countdown(1);
+		Example.server.stop();
+		go("wait 6", "hit 10", "type abc", "tap onClickDeadSubmitOK", "wait 0.5");
+		Assert.True(GameSettings.i.isMSGstate(GameSettings.MessageState.ERROR));
+		string error = GameSettings.i.getStatusMSG();
+		Assert.Contains("refused", error);
+		Assert.Contains("textStatusMSG: " + error, go("show"));
+		Assert.Contains("textLeaderboardONLINE: " + error, go("tap onClickDeadStatusMSG", "tap onClickDeadSubmitSKIP", "tap onClickDeadLeaderboardOnline", "wait 0.5", "show"));
+		Assert.Contains("textLeaderboardONLINE: " + error, go("tap onClickDeadExit", "wait 0.1", "tap onClickMainLeaderboards", "tap onClickLeaderboardONLINE", "wait 0.5", "show"));
+	}
+
+	[Fact]
+	public void localScoresKeepTheBestTenAndPlaceANewOne()
+	{
+		Example.start(false);
+		Assert.Equal(0, GameSettings.i.checkIfNewHighScore(0));
+		for (int n = 1; n <= 11; n++)
+			GameSettings.i.addScoreLocal(n * 10);
+		Assert.Equal(new[] { 0, 1, 9, -1 }, new[] { 111, 110, 21, 20 }.Select(GameSettings.i.checkIfNewHighScore));
+		Assert.StartsWith("1. 110\n", GameSettings.i.getHighScoresLocalString());
+		Assert.EndsWith("10. 20\n", GameSettings.i.getHighScoresLocalString());
+		Assert.Equal(new[] { 110 }, GameSettings.i.getHighScoresTop1());
+		GameSettings.i.setCurrentLevel(2);
+		Assert.Empty(GameSettings.i.getHighScoresTop1());
+	}
+
+	[Fact]
+	public void utilsHashPlaceOnACircleAndShowOrHideATree()
+	{
+		Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Utils.MD5("abc"));
+		Vector2 p = Utils.GetUnitOncircle(90f, 2f);
+		Assert.Equal(0f, p.x, 4);
+		Assert.Equal(2f, p.y, 4);
+		Transform root = new GameObject("root").transform;
+		Transform middle = new GameObject("middle").transform;
+		Transform leaf = new GameObject("leaf").transform;
+		middle.parent = root;
+		leaf.parent = middle;
+		Utils.hideAllChilds(root);
+		Assert.False(root.gameObject.activeSelf || middle.gameObject.activeSelf || leaf.gameObject.activeSelf);
+		Utils.showAllChilds(root);
+		Assert.True(root.gameObject.activeSelf && middle.gameObject.activeSelf && leaf.gameObject.activeSelf);
 	}
 }
