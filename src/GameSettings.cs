@@ -26,10 +26,8 @@ public class GameSettings : MonoBehaviour {
 	/// </summary>
 	public string server;
 
-	/// <summary>
-	/// How many scores each level keeps locally.
-	/// </summary>
-	public int localScoresKept = 10;
+	// How many scores each level keeps locally.
+	const int localScoresKept = 10;
 
 	int currentLevel = 1;
 	string statusMSG = string.Empty;

@@ -5,12 +5,10 @@ using UnityEngine;
 /// Player.hit.
 /// </summary>
 public class InterpolateShip : MonoBehaviour {
-	public float followSpeed = 10f;
-
 	void LateUpdate() {
 		Transform target = Player.i.cameraTarget;
-		transform.position = Vector3.Lerp(transform.position, target.position, Time.deltaTime * followSpeed);
-		transform.rotation = Quaternion.Lerp(transform.rotation, target.rotation, Time.deltaTime * followSpeed);
+		transform.position = Vector3.Lerp(transform.position, target.position, Time.deltaTime * 10f);
+		transform.rotation = Quaternion.Lerp(transform.rotation, target.rotation, Time.deltaTime * 10f);
 	}
 
 	public void setCameraPositionWithoutLERP() {

@@ -5,8 +5,6 @@ using System.Collections;
 /// A star count that pops up and hides itself again. It starts hidden, so Player can pick a free one.
 /// </summary>
 public class PointsTextPopup : MonoBehaviour {
-	public float showTime = 1f;
-
 	void Awake() {
 		gameObject.SetActive(false);
 	}
@@ -23,7 +21,7 @@ public class PointsTextPopup : MonoBehaviour {
 	}
 
 	IEnumerator hide() {
-		yield return new WaitForSeconds(showTime);
+		yield return new WaitForSeconds(1f);
 		gameObject.SetActive(false);
 	}
 }

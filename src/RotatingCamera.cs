@@ -3,16 +3,13 @@ using System.Collections;
 
 /// <summary>
 /// The race camera. cameraFade blacks it out, and restart puts it back at its start view and fades
-/// back in for a new round.
+/// back in over a second for a new round.
 /// </summary>
 public class RotatingCamera : MonoBehaviour {
 	public static RotatingCamera i;
 
-	/// <summary>
-	/// 1 is black, 0 is clear.
-	/// </summary>
-	public float fade;
-	public float fadeTime = 1f;
+	// 1 is black, 0 is clear.
+	float fade;
 
 	Vector3 startPosition;
 	Quaternion startRotation;
@@ -32,7 +29,7 @@ public class RotatingCamera : MonoBehaviour {
 		transform.rotation = startRotation;
 
 		while (fade > 0) {
-			fade -= Time.deltaTime / fadeTime;
+			fade -= Time.deltaTime;
 			yield return null;
 		}
 		fade = 0;

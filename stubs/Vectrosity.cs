@@ -7,12 +7,10 @@ public enum LineType { Continuous }
 
 public class VectorLine
 {
-	public string name;
 	public Vector3[] points3;
 
 	public VectorLine(string name, Vector3[] points, Material material, float width, LineType lineType)
 	{
-		this.name = name;
 		points3 = points;
 	}
 }
