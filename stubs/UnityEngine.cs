@@ -245,7 +245,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Component
 	{
 		internal bool awoken, started;
-		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		internal void wake()
 		{
@@ -256,7 +256,7 @@ namespace UnityEngine
 		internal bool send(string method, object value = null)
 		{
 			MethodInfo m;
-			string key = GetType().FullName + "." + method;
+			(Type, string) key = (GetType(), method);
 			if (!methods.TryGetValue(key, out m))
 				methods[key] = m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (m == null)
