@@ -241,7 +241,7 @@ public static class Example
 		string[] w = line.Trim().Split(' ');
 		float[] f = new float[w.Length];
 		for (int n = 1; n < w.Length; n++)
-			float.TryParse(w[n], out f[n]);
+			float.TryParse(w[n], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f[n]);
 		switch (w[0])
 		{
 			case "wait":

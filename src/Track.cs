@@ -67,9 +67,9 @@ public class Track : MonoBehaviour {
 			int finish = sub.IndexOf("}");
 			string subReal = sub.Remove(finish);
 			string[] split = subReal.Split(","[0]);
-			Vector3 offset = new Vector3(-System.Convert.ToSingle(splitTrans[0]), System.Convert.ToSingle(splitTrans[1]), System.Convert.ToSingle(splitTrans[2]));
+			Vector3 offset = new Vector3(-System.Convert.ToSingle(splitTrans[0], System.Globalization.CultureInfo.InvariantCulture), System.Convert.ToSingle(splitTrans[1], System.Globalization.CultureInfo.InvariantCulture), System.Convert.ToSingle(splitTrans[2], System.Globalization.CultureInfo.InvariantCulture));
 			for(int i = 0;i<split.Length;i+=9){
-				Vector3 _p = new Vector3(-System.Convert.ToSingle(split[i]), System.Convert.ToSingle(split[i+2]), -System.Convert.ToSingle(split[i+1]));
+				Vector3 _p = new Vector3(-System.Convert.ToSingle(split[i], System.Globalization.CultureInfo.InvariantCulture), System.Convert.ToSingle(split[i+2], System.Globalization.CultureInfo.InvariantCulture), -System.Convert.ToSingle(split[i+1], System.Globalization.CultureInfo.InvariantCulture));
 				points.Add(_p + offset);
 			}
 

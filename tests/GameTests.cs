@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -222,6 +223,8 @@ public class GameTests
 		foreach (int track in new[] { 1, 2 })
 		{
 			Example.start(false);
+			// Track 1 loads on a device whose locale writes decimals with a comma.
+			CultureInfo.CurrentCulture = new CultureInfo(track == 1 ? "nl-NL" : "");
 			go("tap onClickMainPlay", "tap onClickSelectTrack" + track, "tap onClickLoadLevel", "wait 0.02", "wait 0.02");
 			Assert.False(Track.i._ready);
 			go("wait 0.1");
