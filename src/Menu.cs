@@ -144,6 +144,7 @@ public class Menu : MonoBehaviour
 		if(_state == State.LEADERBOARDS_MAIN)
 		{
 			local_highscores = GameSettings.i.getHighScoresLocalString();
+			page_nr = 0;
 			GameSettings.i.getOnlineLeaderBoard(0);
 			showGUI = new ShowGUI(menuLeaderBoardsMain);		
 		}

@@ -145,6 +145,7 @@ public class Menu2 : MonoBehaviour
 		if(_state == State.LEADERBOARDS_MAIN)
 		{
 			setLeaderboardLocalText();
+			page_nr = 0;
 			GameSettings.i.getOnlineLeaderBoard(0);
 			setLeaderboardCurrentLevelText();
 

@@ -105,6 +105,7 @@ public class GameTests
 		Assert.Contains("textLeaderboardONLINE: 1. p1 1 | \n", shown);
 		Assert.Contains("transLeaderboardsLOCAL\n    textLeaderboardLOCAL: \n", go("tap onClickLeaderboardLOCAL", "show"));
 		Assert.Contains("textLeaderboardLOCAL: 1. 50", go("tap onClickLeaderboardTrack1", "show"));
+		Assert.Contains(": 11. p2 2", go("tap onClickLeaderboardNext", "back", "tap onClickMainLeaderboards", "tap onClickLeaderboardNext", "tap onClickLeaderboardONLINE", "wait 0.5", "show"));
 	}
 
 	[Fact]
@@ -188,6 +189,7 @@ public class GameTests
 		Assert.Contains("\"21. p5 5 |", go("click 1100 650", "click 1100 650", "wait 0.1", "show"));
 		Assert.Contains("\"11. p15 15 |", go("click 800 650", "wait 0.1", "show"));
 		Assert.Contains("\"11. p15 15 |", go("click 400 650", "click 1100 650", "wait 0.1", "show"));
+		Assert.Contains("\"11. p15 15 |", go("back", "click 640 300", "click 1100 650", "wait 0.1", "show"));
 	}
 
 	[Fact]
