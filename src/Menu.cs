@@ -230,14 +230,14 @@ public class Menu : MonoBehaviour
 
 		// Both tabs share scrollPosition, so the outgoing tab's offset is saved before the other
 		// tab's offset is restored.
-		if(GUI.Button(new Rect(0f, (Screen.height * 0.17f), (Screen.width * 0.50f), (Screen.height * 0.11f)), string.Empty, skin.customStyles[6]))
+		if(GUI.Button(new Rect(0f, (Screen.height * 0.17f), (Screen.width * 0.50f), (Screen.height * 0.11f)), string.Empty, skin.customStyles[6]) && endscreen_mode != 0)
 		{
 			endscreen_mode = 0;
 			scrollPositionOnline = scrollPosition;
 			scrollPosition = scrollPositionLocal;
 		}
 
-		if(GUI.Button(new Rect((Screen.width * 0.50f), (Screen.height * 0.17f), (Screen.width * 0.50f), (Screen.height * 0.11f)), string.Empty, skin.customStyles[6]))
+		if(GUI.Button(new Rect((Screen.width * 0.50f), (Screen.height * 0.17f), (Screen.width * 0.50f), (Screen.height * 0.11f)), string.Empty, skin.customStyles[6]) && endscreen_mode != 2)
 		{
 			endscreen_mode = 2;
 			scrollPositionLocal = scrollPosition;

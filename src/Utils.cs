@@ -32,6 +32,7 @@ public static class Utils
 			var md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
 
 			var hash = md5.ComputeHash(sourceBytes);
+			md5.Clear();
 
 			string passwordHash  = string.Empty;
 
