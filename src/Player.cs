@@ -40,7 +40,7 @@ public class Player : MonoBehaviour {
     /// Count shown in the star popup. It goes back to zero on every 12-star combo, while
     /// currentStarsCollected keeps counting.
     /// </summary>
-    public int starsCollectedString;
+    public int starsSinceCombo;
 
     /// <summary>
     /// -1 means no ranking yet. On death it takes the result of checkIfNewHighScore, and 0 opens
@@ -110,7 +110,7 @@ public class Player : MonoBehaviour {
     public tk2dTextMesh textStatusMSG;
     public int amountStarred;
 
-    public int timesHitTtrack;
+    public int timesHitTrack;
 
     private List<PointsTextPopup> textPopupList = new List<PointsTextPopup>();
 
@@ -179,7 +179,7 @@ public class Player : MonoBehaviour {
         }
     }
 
-    private void handleUserInputTACCEL() {
+    private void handleUserInputACCEL() {
         if (currentState == State.RACE) {
             // Tilt is clamped to ±0.25 and scaled by 3.8, so full tilt gives ±0.95 of turnSpeed.
             accel = Mathf.Clamp(Input.acceleration.x, -0.25f, 0.25f)*3.8f;
@@ -193,7 +193,7 @@ public class Player : MonoBehaviour {
 
     private void setHandleUserInputState() {
         if (GameSettings.i.accelometer) {
-            handleUserInput = handleUserInputTACCEL;
+            handleUserInput = handleUserInputACCEL;
         } else {
             handleUserInput = handleUserInputTOUCH;
         }
@@ -288,13 +288,13 @@ public class Player : MonoBehaviour {
             AudioManager.i.playHitStar();
 
             currentStarsCollected++;
-            starsCollectedString++;
+            starsSinceCombo++;
 
             points += 10;
 
             // Every 12th star adds 40 points and starts the combo display.
             if (currentStarsCollected % 12 == 0 && currentStarsCollected > 0) {
-                starsCollectedString = 0;
+                starsSinceCombo = 0;
                 points += 40;
                 StartCoroutine(combo());
             }
@@ -303,7 +303,7 @@ public class Player : MonoBehaviour {
                 if (!p.gameObject.activeInHierarchy) {
                     // The popup appears at a fixed screen position with the star count since the
                     // last combo.
-                    p.activate(new Vector3(600, 338, 0), starsCollectedString);
+                    p.activate(new Vector3(600, 338, 0), starsSinceCombo);
                     break;
                 }
             }
@@ -425,7 +425,7 @@ public class Player : MonoBehaviour {
         rotation = 0;
         numberInRanking = -1;
         currentStarsCollected = 0;
-        starsCollectedString = 0;
+        starsSinceCombo = 0;
 
         disableCombo();
 
@@ -631,7 +631,7 @@ public class Player : MonoBehaviour {
         // Layer 9 is counted in addition to the checks below, which match on one of the other
         // layers.
         if (col.gameObject.layer == 9) {
-            timesHitTtrack++;
+            timesHitTrack++;
             Debug.Log("HIT TRACK");
         }
 
@@ -680,7 +680,7 @@ public class Player : MonoBehaviour {
 
     void onClickDeadLeaderboardOnline() {
         // Ignored while an ad is showing, so the tap is not taken by the leaderboard behind it.
-        if ((bool)CBUIManager.i && CBUIManager.i.adIsShowing())
+        if (CBUIManager.i && CBUIManager.i.adIsShowing())
             return;
 
         Utils.hide(transDeadLocal);

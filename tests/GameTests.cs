@@ -322,7 +322,7 @@ public class GameTests
 		Assert.Equal(3, GameObject.FindGameObjectsWithTag("spells").Length);
 
 		go("hit 9");
-		Assert.Equal(1, Player.i.timesHitTtrack);
+		Assert.Equal(1, Player.i.timesHitTrack);
 		Assert.Equal(Player.State.RACE, Player.i.currentState);
 	}
 
