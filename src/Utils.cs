@@ -26,7 +26,7 @@ public static class Utils
 	}
 
 	public static string MD5(string password) {
-		byte[] sourceBytes = System.Text.Encoding.Default.GetBytes(password);
+		byte[] sourceBytes = Encoding.Default.GetBytes(password);
 		try
 		{
 			var md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
@@ -53,13 +53,9 @@ public static class Utils
 
 	public static Vector2 GetUnitOncircle(float angleDegrees, float radius)
 	{
-		float x = 0;
-		float y = 0;
-		float angleRadians = 0;
-		angleRadians = angleDegrees * Mathf.PI / 180;
-		x = radius * Mathf.Cos(angleRadians);
-		y = radius * Mathf.Sin(angleRadians);
-		Vector2 pos = new Vector2(x, y);
-		return pos;
+		float angleRadians = angleDegrees * Mathf.PI / 180;
+		float x = radius * Mathf.Cos(angleRadians);
+		float y = radius * Mathf.Sin(angleRadians);
+		return new Vector2(x, y);
 	}
 }
