@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class Track : MonoBehaviour {
 
@@ -67,9 +68,9 @@ public class Track : MonoBehaviour {
 			int finish = sub.IndexOf("}");
 			string subReal = sub.Remove(finish);
 			string[] split = subReal.Split(","[0]);
-			Vector3 offset = new Vector3(-System.Convert.ToSingle(splitTrans[0], System.Globalization.CultureInfo.InvariantCulture), System.Convert.ToSingle(splitTrans[1], System.Globalization.CultureInfo.InvariantCulture), System.Convert.ToSingle(splitTrans[2], System.Globalization.CultureInfo.InvariantCulture));
+			Vector3 offset = new Vector3(-System.Convert.ToSingle(splitTrans[0], CultureInfo.InvariantCulture), System.Convert.ToSingle(splitTrans[1], CultureInfo.InvariantCulture), System.Convert.ToSingle(splitTrans[2], CultureInfo.InvariantCulture));
 			for(int i = 0;i<split.Length;i+=9){
-				Vector3 _p = new Vector3(-System.Convert.ToSingle(split[i], System.Globalization.CultureInfo.InvariantCulture), System.Convert.ToSingle(split[i+2], System.Globalization.CultureInfo.InvariantCulture), -System.Convert.ToSingle(split[i+1], System.Globalization.CultureInfo.InvariantCulture));
+				Vector3 _p = new Vector3(-System.Convert.ToSingle(split[i], CultureInfo.InvariantCulture), System.Convert.ToSingle(split[i+2], CultureInfo.InvariantCulture), -System.Convert.ToSingle(split[i+1], CultureInfo.InvariantCulture));
 				points.Add(_p + offset);
 			}
 
